@@ -348,6 +348,9 @@ public class MyStoryBookSceneManager : MonoBehaviour {
         BookPageData pageData = bookData[currentPage];
         bookData.Remove(pageData);
         File.Delete(pageData.imagePath);
+        // Past the last page, so that SaveBookData takes the deleted page's text and stickers into
+        // no other page.
+        currentPage = bookData.Count;
         SaveBookData();
         if (bookData.Count > 0) {
             // After a delete the book returns to the first page.
