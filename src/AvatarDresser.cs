@@ -74,8 +74,7 @@ namespace EldeRex.Avatar {
 
 		public void SetEmotion(string emotionName) {
 			emotion = emotionName;
-			if (skeleton != null)
-				skeleton.AnimationName = emotionName;
+			skeleton.AnimationName = emotionName;
 		}
 
 		public void SaveAvatar() {

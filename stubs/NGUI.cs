@@ -94,10 +94,9 @@ public class UIGrid : MonoBehaviour {
 		repositionNow = true;
 	}
 
-	public bool RemoveChild(Transform t) {
+	public void RemoveChild(Transform t) {
 		t.parent = null;
 		repositionNow = true;
-		return true;
 	}
 }
 

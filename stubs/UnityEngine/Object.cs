@@ -139,10 +139,6 @@ namespace UnityEngine {
 		public T GetComponent<T>() where T : class {
 			return gameObject.GetComponent<T>();
 		}
-
-		public Component GetComponentInChildren(Type type) {
-			return gameObject.GetComponentInChildren(type);
-		}
 	}
 
 	public class Behaviour : Component {
