@@ -49,10 +49,7 @@ namespace EldeRex.Avatar {
 
 		public void LoadUserAvatar() {
 			saveFile = null;
-			if (File.Exists(AvatarSaveFileName))
-				Load(AvatarSaveFileName);
-			else
-				Load(null);
+			Load(File.Exists(AvatarSaveFileName) ? AvatarSaveFileName : null);
 		}
 
 		public void LoadAvatar(string fileName) {
@@ -64,11 +61,10 @@ namespace EldeRex.Avatar {
 		/// The base look, saved later to a new file in the profile's Avatars folder.
 		/// </summary>
 		public void LoadBaseAvatar() {
-			User.EnsurePersistentDataFolderExists();
 			int number = 1;
-			while (File.Exists(Path.Combine(User.PersistentDataFolder, "Avatars", "member" + number + ".txt")))
-				number++;
-			saveFile = Path.Combine(User.PersistentDataFolder, "Avatars", "member" + number + ".txt");
+			do
+				saveFile = Path.Combine(User.PersistentDataFolder, "Avatars", "member" + number++ + ".txt");
+			while (File.Exists(saveFile));
 			Load(null);
 		}
 

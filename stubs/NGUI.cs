@@ -35,7 +35,7 @@ public class EventDelegate {
 }
 
 public class UIWidget : MonoBehaviour {
-	public int width, height;
+	public int width;
 }
 
 public class UILabel : UIWidget {
@@ -56,7 +56,7 @@ public class UIInput : MonoBehaviour {
 
 	public string value {
 		get { return mValue; }
-		set { mValue = value; if (label != null) label.text = value; }
+		set { mValue = value; label.text = value; }
 	}
 }
 

@@ -99,7 +99,7 @@ public class JobTests {
 			play.Do("tap pretty sad");
 			Assert.Equal("pretty sad", play.Text("EmotionLabel"));
 			Assert.Contains("emotion=quite sad", play.File("Sam", "Avatars", "default.txt"));
-			Assert.Equal("dan pretty sad", ((AudioSource)UnityEngine.Object.FindObjectOfType(typeof(AudioSource))).clip.name);
+			Assert.Equal("dan pretty sad", play.Playing);
 			play.Do("tap OK");
 			Assert.Equal("HomeScreen", play.Screen);
 			play.Do("tap Mood");
@@ -135,9 +135,9 @@ public class JobTests {
 			play.Do("tap Guide");
 			Assert.True(play.Shows("dan"));
 			Assert.Contains("AvatarChoice=0", play.File("Sam", "user.txt"));
-			Assert.Equal("dan hello", ((AudioSource)UnityEngine.Object.FindObjectOfType(typeof(AudioSource))).clip.name);
+			Assert.Equal("dan hello", play.Playing);
 			play.Do("tap Guide");
-			Assert.Equal("katy hello", ((AudioSource)UnityEngine.Object.FindObjectOfType(typeof(AudioSource))).clip.name);
+			Assert.Equal("katy hello", play.Playing);
 		}
 	}
 

@@ -35,6 +35,8 @@ public class Play : IDisposable {
 
 	public string Screen { get { return host.screen; } }
 
+	public string Playing { get { return ((AudioSource)UnityEngine.Object.FindObjectOfType(typeof(AudioSource))).clip.name; } }
+
 	public bool Shows(string name) {
 		try {
 			return host.Find(name) != null;
@@ -48,7 +50,7 @@ public class Play : IDisposable {
 	}
 
 	public string File(params string[] path) {
-		return System.IO.File.ReadAllText(Path.Combine(new[] { data }.Concat(path).ToArray()));
+		return System.IO.File.ReadAllText(Folder(path));
 	}
 
 	public string Folder(params string[] path) {

@@ -47,11 +47,10 @@ public class RuleTests {
 			AudioClip first = new AudioClip { name = "first", length = 1 }, second = new AudioClip { name = "second" };
 			SoundManager.PlayCappedSFX(first, "guide");
 			SoundManager.PlayCappedSFX(second, "guide");
-			AudioSource source = (AudioSource)Object.FindObjectOfType(typeof(AudioSource));
-			Assert.Equal("first", source.clip.name);
+			Assert.Equal("first", play.Playing);
 			play.Do("wait 1.5");
 			SoundManager.PlayCappedSFX(second, "guide");
-			Assert.Equal("second", source.clip.name);
+			Assert.Equal("second", play.Playing);
 		}
 	}
 
