@@ -176,7 +176,7 @@ public class ChooseUserScreen : MonoBehaviour {
 		}
 		else
 		{
-			NGUITools.SetActive(okButton.gameObject, true);
+			NGUITools.SetActive(okButton.gameObject, userInput.value != string.Empty);
 			NGUITools.SetActive(warningLabel.gameObject, false);	
 		}
 	}

@@ -39,6 +39,9 @@ public class EditAvatarScreen : MonoBehaviour {
 	
 	public void DoneBuildingAvatar()
 	{
+		// An empty name would make the data folder itself the profile's folder.
+		if(nameInput.value == string.Empty)
+			return;
 		
 		avatar.avatarName = nameInput.value;
 		// The typed name replaces the user id before saving.

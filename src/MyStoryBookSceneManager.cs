@@ -32,6 +32,7 @@ public class MyStoryBookSceneManager : MonoBehaviour {
     private List<BookPageData> bookData;
     private int currentPage;
     private List<StoryStickerDragNDropItem> onScreenStickers = new List<StoryStickerDragNDropItem>();
+    private Sprite pagePhoto;
 
     private void Start() {
         // LoadData must run before the checks below, because it builds bookData and sets
@@ -170,7 +171,13 @@ public class MyStoryBookSceneManager : MonoBehaviour {
         onScreenStickers = new List<StoryStickerDragNDropItem>();
 
         BookPageData data = bookData[currentPage];
+        // The previous page's photo was made by GetSprite, so its texture and sprite go with it.
+        if (pagePhoto != null) {
+            Destroy(pagePhoto.texture);
+            Destroy(pagePhoto);
+        }
         picSprite.sprite2D = GetSprite(data.imagePath);
+        pagePhoto = picSprite.sprite2D;
         titleInput.value = data.titleText;
         storyInput.value = data.storyText;
         Debug.Log(string.Format("Loading {0} stickers", data.stickers.Count));

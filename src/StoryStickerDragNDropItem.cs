@@ -16,7 +16,7 @@ public class StoryStickerDragNDropItem : UIDragDropItem
         bool foundDroppable = false;
 
 		// A drop counts only over the named containers. A drop on the story text goes to the right
-		// page's stickers but keeps the current LeftRight value.
+		// page's stickers.
 		if (UICamera.hoveredObject != null) {
 			if (UICamera.hoveredObject.name == "ContainerLeft" || UICamera.hoveredObject.name == "ContainerRight" || UICamera.hoveredObject.name == "StoryText") {
 				Transform t;
@@ -29,6 +29,7 @@ public class StoryStickerDragNDropItem : UIDragDropItem
 					}
 					t = UICamera.hoveredObject.transform.FindInAllChildren("StickersContainer");
 				} else {
+					LeftRight = 1;
 					t = GameObject.Find("ContainerRight").transform.FindInAllChildren("StickersContainer");
 				}
 				

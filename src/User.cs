@@ -83,8 +83,9 @@ public static class User {
 	public static void SetBookPageTitleText(int page, string text) { Set(text, "PageTitle" + page); }
 	public static string GetBookPageStoryText(int page) { return Get("PageStory" + page); }
 	public static void SetBookPageStoryText(int page, string text) { Set(text, "PageStory" + page); }
-	public static string GetBookPageImagePath(int page) { return Get("PageImage" + page); }
-	public static void SetBookPageImagePath(int page, string path) { Set(path, "PageImage" + page); }
+	// Kept as the file's name in PhotosDirectory, so that a page keeps its photo when the profile is renamed.
+	public static string GetBookPageImagePath(int page) { return Path.Combine(PhotosDirectory, Get("PageImage" + page)); }
+	public static void SetBookPageImagePath(int page, string path) { Set(Path.GetFileName(path), "PageImage" + page); }
 	public static int GetBookPageNumberStickers(int page) { return GetInt(0, "PageStickers" + page); }
 	public static void SetBookPageNumberStickers(int page, int count) { Set(count, "PageStickers" + page); }
 	public static Vector3 GetBookPageStickerPosition(int page, int sticker) { return GetVector("StickerPos" + page + "_" + sticker); }

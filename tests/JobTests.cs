@@ -24,6 +24,8 @@ public class JobTests {
 		using (Play play = new Play().Do("tap Start", "submit NameInput")) {
 			Assert.Equal("ChooseUser", play.Screen);
 			Assert.False(play.Shows("OK"));
+			play.Do("type NameInput Sam", "type NameInput ");
+			Assert.False(play.Shows("OK"));
 			play.Do("type NameInput Sam", "tap OK");
 			Assert.Equal("ChooseGuide", play.Screen);
 			Assert.True(File.Exists(play.Folder("Sam", "user.txt")));
@@ -82,6 +84,8 @@ public class JobTests {
 		using (Play play = new Play().NewUser("Sam").Do("tap Dan", "tap TutorialOK", "tap TutorialOK")) {
 			Assert.Equal("Sam", play.Text("NameInput"));
 			Assert.Equal("Make someone who looks like you", play.Text("Message"));
+			play.Do("type NameInput ", "tap Done");
+			Assert.Equal("EditAvatar", play.Screen);
 			play.Do("tap cap", "tap crown", "tap jumper", "tap Skin3", "type NameInput Samantha", "tap Done");
 			Assert.Equal("EditEmotion", play.Screen);
 			Assert.False(Directory.Exists(play.Folder("Sam")));
@@ -215,6 +219,9 @@ public class JobTests {
 			Assert.Equal(new Vector3(70, 80, 0), left.GetChild(0).localPosition);
 			Assert.Equal("heart", right.GetChild(0).GetComponent<UI2DSprite>().sprite2D.name);
 			Assert.Equal(1, right.childCount);
+
+			play.Do("tap Home", "tap Avatar", "type NameInput Sammy", "tap Done", "tap Story");
+			Assert.Equal("Our trip", play.Text("TitleText"));
 		}
 	}
 
@@ -223,7 +230,11 @@ public class JobTests {
 		using (Play play = new Play().Home("Sam")) {
 			foreach (string photo in new[] { "one.png", "two.png" })
 				File.WriteAllText(Path.Combine(User.PhotosDirectory, photo), photo);
-			play.Do("tap Story", "type TitleText Last page", "tap TurnLeft");
+			play.Do("tap Story", "type TitleText Last page");
+			Sprite shown = play.host.Find("Picture").GetComponent<UI2DSprite>().sprite2D;
+			play.Do("tap TurnLeft");
+			Assert.True(shown == null);
+			Assert.True(shown.texture == null);
 			Assert.Equal("1", play.Text("PageLeft"));
 			Assert.False(play.Shows("TurnLeft"));
 			play.Do("tap TurnRight");

@@ -11,6 +11,13 @@ namespace UnityEngine {
 		internal bool destroyed;
 		public virtual string name { get { return mName; } set { mName = value; } }
 
+		// A destroyed object equals null, as in the engine.
+		public static bool operator ==(Object a, Object b) {
+			return a is null || b is null ? (a is null || a.destroyed) && (b is null || b.destroyed) : ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+
 		public static Object Instantiate(Object original) {
 			Dictionary<object, object> map = new Dictionary<object, object>();
 			GameObject copy = Copy((GameObject)original, null, map);
@@ -46,14 +53,14 @@ namespace UnityEngine {
 			if (obj.destroyed)
 				return;
 			obj.destroyed = true;
-			if (go != null) {
+			if (!(go is null)) {
 				foreach (Transform child in go.transform.children.ToList())
 					Destroy(child.gameObject);
 				go.transform.parent = null;
 				Engine.objects.Remove(go);
 				foreach (Component c in go.components)
 					Engine.Call(c, "OnDestroy");
-			} else {
+			} else if (obj is Component) {
 				((Component)obj).gameObject.components.Remove((Component)obj);
 				Engine.Call(obj, "OnDestroy");
 			}
