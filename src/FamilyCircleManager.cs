@@ -280,9 +280,9 @@ public class FamilyCircleManager : MonoBehaviour {
     }
 
     public void HandleTalkTime() {
-        TalkTime ttlk = TalkTime.TurnOn();
-        ttlk.uiInstance.SetButton("Back to Family");
-        ttlk.uiInstance.OnDone += HandleOnDone;
+        TalkTime talkTime = TalkTime.TurnOn();
+        talkTime.uiInstance.SetButton("Back to Family");
+        talkTime.uiInstance.OnDone += HandleOnDone;
     }
 
     void HandleOnDone() {

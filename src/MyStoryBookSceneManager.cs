@@ -81,7 +81,7 @@ public class MyStoryBookSceneManager : MonoBehaviour {
             for (int j = 0; j < numStickers; j++) 
             {
                 StickerData sticker = new StickerData();
-                sticker.postion = User.GetBookPageStickerPosition(i, j);
+                sticker.position = User.GetBookPageStickerPosition(i, j);
                 sticker.spriteName = User.GetBookPageStickerSpriteName(i, j);
                 sticker.LeftRight = User.GetBookPageStickerLeftRightFlag(i, j);
                 pageData.stickers.Add(sticker);
@@ -125,11 +125,11 @@ public class MyStoryBookSceneManager : MonoBehaviour {
             pageData.stickers = new List<StickerData>();
             pageData.imagePath = bookData[currentPage].imagePath;
 
-            foreach (StoryStickerDragNDropItem ssddnd in onScreenStickers) {
+            foreach (StoryStickerDragNDropItem stickerItem in onScreenStickers) {
                 StickerData sticker = new StickerData();
-                sticker.spriteName = ssddnd.gameObject.GetComponent<UI2DSprite>().sprite2D.name;
-                sticker.LeftRight = ssddnd.LeftRight;
-                sticker.postion = ssddnd.transform.localPosition;
+                sticker.spriteName = stickerItem.gameObject.GetComponent<UI2DSprite>().sprite2D.name;
+                sticker.LeftRight = stickerItem.LeftRight;
+                sticker.position = stickerItem.transform.localPosition;
                 pageData.stickers.Add(sticker);
             }
         }
@@ -147,7 +147,7 @@ public class MyStoryBookSceneManager : MonoBehaviour {
             User.SetBookPageImagePath(index, data.imagePath);
             int stickerIndex = 0;
             foreach (StickerData sticker in data.stickers) {
-                User.SetBookPageStickerPosition(index, stickerIndex, sticker.postion);
+                User.SetBookPageStickerPosition(index, stickerIndex, sticker.position);
                 User.SetBookPageStickerSpriteName(index, stickerIndex, sticker.spriteName);
                 User.SetBookPageStickerLeftRightFlag(index, stickerIndex, sticker.LeftRight);
                 stickerIndex++;
@@ -164,8 +164,8 @@ public class MyStoryBookSceneManager : MonoBehaviour {
     /// </summary>
     private void LoadPage() {
         if (onScreenStickers != null) {
-            foreach (StoryStickerDragNDropItem ssdnd in onScreenStickers) {
-                Destroy(ssdnd.gameObject);
+            foreach (StoryStickerDragNDropItem stickerItem in onScreenStickers) {
+                Destroy(stickerItem.gameObject);
             }
         }
         onScreenStickers = new List<StoryStickerDragNDropItem>();
@@ -181,12 +181,12 @@ public class MyStoryBookSceneManager : MonoBehaviour {
         titleInput.value = data.titleText;
         storyInput.value = data.storyText;
         Debug.Log(string.Format("Loading {0} stickers", data.stickers.Count));
-        foreach (StickerData ssdd in data.stickers) {
+        foreach (StickerData stickerData in data.stickers) {
             Debug.Log("loading sticker");
             GameObject sticker = Instantiate(stickerPrefab) as GameObject;
             // LeftRight 0 places a sticker on the left page, and any other value places it on the
             // right.
-            if (ssdd.LeftRight == 0)
+            if (stickerData.LeftRight == 0)
             {
                 sticker.transform.parent = leftStickersContainer;
             }
@@ -194,20 +194,20 @@ public class MyStoryBookSceneManager : MonoBehaviour {
                 sticker.transform.parent = rightStickersContainer;
             }
             
-            sticker.transform.localPosition = ssdd.postion;
+            sticker.transform.localPosition = stickerData.position;
             sticker.transform.localScale = new Vector3(1, 1, 1);
-            StoryStickerDragNDropItem sddnd = sticker.GetComponent<StoryStickerDragNDropItem>();
-            sddnd.sceneManager = this;
+            StoryStickerDragNDropItem stickerItem = sticker.GetComponent<StoryStickerDragNDropItem>();
+            stickerItem.sceneManager = this;
             // Stickers already on the page move themselves instead of cloning, and they do not
             // scroll the picker.
-            sddnd.cloneOnDrag = false;
-            sddnd.gameObject.GetComponent<UIDragScrollView>().enabled = false;
-            sddnd.inScene = true;
-            sddnd.restriction = UIDragDropItem.Restriction.None;
-            sddnd.LeftRight = ssdd.LeftRight;
-            onScreenStickers.Add(sddnd);
+            stickerItem.cloneOnDrag = false;
+            stickerItem.gameObject.GetComponent<UIDragScrollView>().enabled = false;
+            stickerItem.inScene = true;
+            stickerItem.restriction = UIDragDropItem.Restriction.None;
+            stickerItem.LeftRight = stickerData.LeftRight;
+            onScreenStickers.Add(stickerItem);
             UI2DSprite spr = sticker.GetComponent<UI2DSprite>();
-            spr.sprite2D = FindStickerSpr(ssdd.spriteName);
+            spr.sprite2D = FindStickerSpr(stickerData.spriteName);
             spr.MakePixelPerfect();
         }
         Debug.Log("loaded");
@@ -244,8 +244,8 @@ public class MyStoryBookSceneManager : MonoBehaviour {
             GameObject sticker = Instantiate(stickerPrefab) as GameObject;
             sticker.transform.parent = stickersGrid.transform;
             sticker.transform.localScale = new Vector3(1, 1, 1);
-            StoryStickerDragNDropItem sddnd = sticker.GetComponent<StoryStickerDragNDropItem>();
-            sddnd.sceneManager = this;
+            StoryStickerDragNDropItem stickerItem = sticker.GetComponent<StoryStickerDragNDropItem>();
+            stickerItem.sceneManager = this;
             UI2DSprite spr = sticker.GetComponent<UI2DSprite>();
             spr.sprite2D = sp;
             spr.MakePixelPerfect();
@@ -323,9 +323,9 @@ public class MyStoryBookSceneManager : MonoBehaviour {
 
         // For example, 300 px of text with a 136 px cell gives 3 lines, so children 0..3 are
         // shown.
-        int num = Mathf.CeilToInt(sizeY / linesGrid.cellHeight);
+        int textLines = Mathf.CeilToInt(sizeY / linesGrid.cellHeight);
         for (int i = 0; i < linesGrid.transform.childCount; i++) {
-            if (i < num+1) {
+            if (i < textLines+1) {
                 linesGrid.transform.GetChild(i).gameObject.GetComponent<UI2DSprite>().enabled = true;
             } else if (i > numLines) {
                 linesGrid.transform.GetChild(i).gameObject.GetComponent<UI2DSprite>().enabled = false;
