@@ -32,8 +32,7 @@ public class ChooseEmotionScreen : MonoBehaviour {
 		if(emotion == "very sad")
 			anim = "really sad";
 		
-		Tutorial emotionTut = Tutorial.GetTutorialFromId("emotionTutorial");
-		emotionTut.ShowNextMessage();
+		Tutorial.GetTutorialFromId("emotionTutorial").ShowNextMessage();
 		
 		emotionLabel.text = emotion;
 		avatar.SetEmotion(anim);

@@ -47,8 +47,7 @@ public class ChooseUserScreen : MonoBehaviour {
 						
 		int i = 0;
 
-		string[] directories = Directory.GetDirectories(Application.persistentDataPath);
-		foreach (string dir in directories) 
+		foreach (string dir in Directory.GetDirectories(Application.persistentDataPath)) 
 		{ 
 			DirectoryInfo di = new DirectoryInfo(dir); 
 			
@@ -84,8 +83,7 @@ public class ChooseUserScreen : MonoBehaviour {
 	bool AlreadyExists(string userName)
 	{
 		bool alreadyExists = false;
-		string[] directories = Directory.GetDirectories(Application.persistentDataPath);
-		foreach (string dir in directories) 
+		foreach (string dir in Directory.GetDirectories(Application.persistentDataPath)) 
 		{ 
 			DirectoryInfo di = new DirectoryInfo(dir); 
 			
@@ -122,8 +120,7 @@ public class ChooseUserScreen : MonoBehaviour {
 
     void UserButtonDelete(ExistingUserButton btn)
     {
-        string localDir = Application.persistentDataPath;
-        string userDir = Path.Combine(localDir, btn.label.text);
+        string userDir = Path.Combine(Application.persistentDataPath, btn.label.text);
 
         foreach (string fileName in Directory.GetFiles(userDir))
         {

@@ -14,8 +14,7 @@ public class EditAvatarScreen : MonoBehaviour {
 		avatar.OnAvatarLoaded += AvatarLoaded;
 		if(!User.ShownIntroTutorial)
 		{
-			Tutorial iTutorial = Tutorial.GetTutorialFromId("avatarTutorial");
-			iTutorial.ShowTutorial();
+			Tutorial.GetTutorialFromId("avatarTutorial").ShowTutorial();
 		}
 		
 	}

@@ -38,14 +38,12 @@ public class FamilyCircleManager : MonoBehaviour {
 
 	private void LoadFamilyMembers() {
 		User.EnsurePersistentDataFolderExists();
-		string path = Path.Combine(User.PersistentDataFolder, "Avatars");
 
-		foreach(string str in Directory.GetFiles(path)) {
+		foreach(string str in Directory.GetFiles(Path.Combine(User.PersistentDataFolder, "Avatars"))) {
 			// Every .txt file in Avatars is a family member except default.txt.
 			if(!str.EndsWith("default.txt")) {
 				if(str.EndsWith(".txt")) {
-                    FamilyMemberAvatar fma = CreateFamilyMember(str);
-                    fma.Deselect();
+                    CreateFamilyMember(str).Deselect();
 				}
 			}
 		}

@@ -91,8 +91,7 @@ public class MyStoryBookSceneManager : MonoBehaviour {
             }
         }
         List<string> pics = new List<string>();
-        string path = User.PhotosDirectory;
-        foreach (string s in Directory.GetFiles(path)) {
+        foreach (string s in Directory.GetFiles(User.PhotosDirectory)) {
             if (!paths.Contains(s)) {
                 pics.Add(s);
             }
@@ -123,7 +122,6 @@ public class MyStoryBookSceneManager : MonoBehaviour {
             // The sticker list is rebuilt from the on-screen stickers, so a sticker removed from
             // onScreenStickers is not saved.
             pageData.stickers = new List<StickerData>();
-            pageData.imagePath = bookData[currentPage].imagePath;
 
             foreach (StoryStickerDragNDropItem stickerItem in onScreenStickers) {
                 StickerData sticker = new StickerData();
@@ -294,13 +292,10 @@ public class MyStoryBookSceneManager : MonoBehaviour {
             // The texture and rect are screen-sized, so photos are assumed to be captured at the
             // current screen resolution.
             Texture2D texture = new Texture2D(Screen.width,Screen.height,TextureFormat.RGB24,false);
-            byte[] startingData = File.ReadAllBytes(filePath);
-            texture.LoadImage(startingData);
+            texture.LoadImage(File.ReadAllBytes(filePath));
             texture.Apply();
 
-            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, Screen.width, Screen.height), Vector2.zero);
-            
-            return sprite;
+            return Sprite.Create(texture, new Rect(0, 0, Screen.width, Screen.height), Vector2.zero);
         }
         return null;
     }
