@@ -13,7 +13,7 @@ public class FamilyBuilderUI : MonoBehaviour {
 	public UIPlayTween bgTween;
 	public UIPlayTween positionTween;
 	public BoxCollider2D colliderMask;
-	public List<UnityEngine.Sprite> emotionSprites;
+	public List<Sprite> emotionSprites;
 	public UI2DSprite emotionButton;
 	public UILabel emotionLabel;
 	public Camera avatarBuilderAvatarCam;

@@ -193,7 +193,7 @@ public class MyStoryBookSceneManager : MonoBehaviour {
             }
             
             sticker.transform.localPosition = stickerData.position;
-            sticker.transform.localScale = new Vector3(1, 1, 1);
+            sticker.transform.localScale = Vector3.one;
             StoryStickerDragNDropItem stickerItem = sticker.GetComponent<StoryStickerDragNDropItem>();
             stickerItem.sceneManager = this;
             // Stickers already on the page move themselves instead of cloning, and they do not
@@ -241,7 +241,7 @@ public class MyStoryBookSceneManager : MonoBehaviour {
 
             GameObject sticker = Instantiate(stickerPrefab) as GameObject;
             sticker.transform.parent = stickersGrid.transform;
-            sticker.transform.localScale = new Vector3(1, 1, 1);
+            sticker.transform.localScale = Vector3.one;
             StoryStickerDragNDropItem stickerItem = sticker.GetComponent<StoryStickerDragNDropItem>();
             stickerItem.sceneManager = this;
             UI2DSprite spr = sticker.GetComponent<UI2DSprite>();
